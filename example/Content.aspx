@@ -1,0 +1,29 @@
+<%@ Page Language="C#" %>
+<%@ Import Namespace="TH.FolderPicker" %>
+<script runat="server">
+    // Stands in for the back office's content screen: property 1, of data type definition 1.
+    private DataType dataType;
+
+    protected override void OnInit(EventArgs e)
+    {
+        this.dataType = new DataType() { DataTypeDefinitionId = 1 };
+        this.dataType.Data.PropertyId = 1;
+        this.editor.Controls.Add(this.dataType.DataEditor.Editor);
+        base.OnInit(e);
+    }
+
+    protected void Save_Click(object sender, EventArgs e)
+    {
+        this.dataType.DataEditor.Save();
+    }
+</script>
+<html>
+<head runat="server"><title>Folder picker content</title></head>
+<body>
+    <form runat="server">
+        <asp:ScriptManager runat="server" />
+        <asp:PlaceHolder ID="editor" runat="server" />
+        <asp:Button ID="save" Text="Save" OnClick="Save_Click" runat="server" />
+    </form>
+</body>
+</html>
