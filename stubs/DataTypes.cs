@@ -36,6 +36,7 @@ namespace umbraco.cms.businesslogic.datatype
 
         public DefaultData(BaseDataType dataType)
         {
+            // The value is found by property id alone, so the data type is not kept.
         }
 
         public int PropertyId

@@ -1,5 +1,6 @@
 // Stand-in for the CMS host's data layer: runs the SQL it is given, unchanged, on a SQLite
 // database named by the site's "umbracoDbDSN" connection string.
+using System;
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
@@ -44,32 +45,29 @@ namespace umbraco.DataLayer
 
         public int ExecuteNonQuery(string commandText, params IDataParameter[] parameters)
         {
-            using (var command = this.CreateCommand(commandText, parameters))
-            {
-                return command.ExecuteNonQuery();
-            }
+            return this.Run(commandText, parameters, command => command.ExecuteNonQuery());
         }
 
         public T ExecuteScalar<T>(string commandText, params IDataParameter[] parameters)
         {
-            using (var command = this.CreateCommand(commandText, parameters))
-            {
-                var result = command.ExecuteScalar();
-                return result == null || result is System.DBNull ? default(T) : (T)result;
-            }
+            var result = this.Run(commandText, parameters, command => command.ExecuteScalar());
+            return result == null || result is DBNull ? default(T) : (T)result;
         }
 
-        private DbCommand CreateCommand(string commandText, IDataParameter[] parameters)
+        private TResult Run<TResult>(string commandText, IDataParameter[] parameters, Func<DbCommand, TResult> run)
         {
-            // Each command gets its own connection, which is closed with it.
-            var connection = this.factory.CreateConnection();
-            connection.ConnectionString = this.connectionString;
-            connection.Open();
-            var command = connection.CreateCommand();
-            command.CommandText = commandText;
-            command.Parameters.AddRange(parameters);
-            command.Disposed += (sender, e) => connection.Dispose();
-            return command;
+            // Each command gets its own connection, closed when it has run.
+            using (var connection = this.factory.CreateConnection())
+            {
+                connection.ConnectionString = this.connectionString;
+                connection.Open();
+                using (var command = connection.CreateCommand())
+                {
+                    command.CommandText = commandText;
+                    command.Parameters.AddRange(parameters);
+                    return run(command);
+                }
+            }
         }
     }
 }
