@@ -35,19 +35,20 @@ namespace TH.FolderPicker.Tests
             listener.Stop();
             this.address = "http://127.0.0.1:" + port + "/";
             this.process = Process.Start(new ProcessStartInfo("bash", Path.Combine(Folder, "../start") + " " + port) { UseShellExecute = false });
-            this.Database = new SqliteHelper(new ConnectionStringSettings("host", "Data Source=" + Path.Combine(Folder, "App_Data/host.db"), "Mono.Data.Sqlite"));
             for (var i = 0; ; i++)
             {
                 try
                 {
                     this.Get("Settings.aspx");
-                    return;
+                    break;
                 }
                 catch (WebException) when (i < 180)
                 {
                     Thread.Sleep(1000);
                 }
             }
+            // Opened once the site answers, since the start command makes App_Data.
+            this.Database = new SqliteHelper(new ConnectionStringSettings("host", "Data Source=" + Path.Combine(Folder, "App_Data/host.db"), "Mono.Data.Sqlite"));
         }
 
         public ISqlHelper Database { get; private set; }
