@@ -21,6 +21,7 @@ namespace TH.FolderPicker.Tests
     public sealed class Site : IDisposable
     {
         public static readonly string Folder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../example"));
+        private static readonly string DatabaseFile = Path.Combine(Folder, "App_Data/host.db");
         private readonly HashSet<string> folders = new HashSet<string>();
         private readonly Process process;
         private readonly string address;
@@ -28,7 +29,7 @@ namespace TH.FolderPicker.Tests
         public Site()
         {
             // A new database each run, so a value left by an earlier run can't pass for a saved one.
-            File.Delete(Path.Combine(Folder, "App_Data/host.db"));
+            File.Delete(DatabaseFile);
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -48,7 +49,7 @@ namespace TH.FolderPicker.Tests
                 }
             }
             // Opened once the site answers, since the start command makes App_Data.
-            this.Database = new SqliteHelper(new ConnectionStringSettings("host", "Data Source=" + Path.Combine(Folder, "App_Data/host.db"), "Mono.Data.Sqlite"));
+            this.Database = new SqliteHelper(new ConnectionStringSettings("host", "Data Source=" + DatabaseFile, "Mono.Data.Sqlite"));
         }
 
         public ISqlHelper Database { get; private set; }
