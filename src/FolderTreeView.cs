@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
 
@@ -26,6 +27,7 @@ namespace TH.FolderPicker
         private readonly HttpServerUtility server;
         private readonly string rootFolder;
         private readonly string physicalRootFolder;
+        private readonly string selectedFolder;
         public FolderTreeView(string startFolder, string selectedFolder)
         {
             // Needs a live HTTP request; constructing it outside one throws.
@@ -36,6 +38,7 @@ namespace TH.FolderPicker
             if (!rootFolder.StartsWith("/")) //always start with a forwardslash
                 rootFolder = "/" + rootFolder;
             this.physicalRootFolder = server.MapPath(rootFolder);
+            this.selectedFolder = selectedFolder;
             this.ImageSet = TreeViewImageSet.XPFileExplorer;
             this.NodeIndent = 15;
             this.ParentNodeStyle.Font.Bold = false;
@@ -68,6 +71,17 @@ namespace TH.FolderPicker
             var rootNode = new TreeNode() { Text = this.rootFolder == "/" ? "Root" : this.rootFolder, Value = GetTreeNodeValue(false, this.physicalRootFolder, this.rootFolder) };
             this.Nodes.Add(rootNode);
             LoadChilds(rootNode);
+            // Opens the path down to the saved folder and selects it, so that Save keeps that
+            // folder when no other node is picked.
+            var node = string.IsNullOrEmpty(this.selectedFolder) ? null : rootNode;
+            while (node != null && node.GetWebFolder() != this.selectedFolder)
+            {
+                LoadChilds(node);
+                node.Expanded = true;
+                node = node.ChildNodes.Cast<TreeNode>().FirstOrDefault(childNode => (this.selectedFolder + "/").StartsWith(childNode.GetWebFolder() + "/", StringComparison.Ordinal));
+            }
+            if (node != null)
+                node.Selected = true;
         }
 
 

@@ -38,6 +38,8 @@ namespace TH.FolderPicker.Tests
             Assert.Equal("/media/img", page.Label("Your selected folder is:"));
             Assert.Equal("/media/img", page.Save().Label(Saved));
             Assert.Equal("/media/img", this.site.Get("Content.aspx").Label(Saved));
+            // The reopened tree selects the saved folder, so Save without a click keeps it.
+            Assert.Equal("/media/img", this.site.Get("Content.aspx").Save().Label(Saved));
         }
 
         [Fact]
@@ -53,6 +55,9 @@ namespace TH.FolderPicker.Tests
         [Fact]
         public void SaveWithNothingSelectedStoresEmptyAndTheContentTreeFallsBackToRoot()
         {
+            // Starts with nothing stored, since the tree selects a saved folder.
+            this.site.Database.ExecuteNonQuery("delete from cmsDataTypePreValues");
+            this.site.Database.ExecuteNonQuery("delete from cmsPropertyData");
             Assert.Equal("", this.site.Get("Settings.aspx").Save().Label(Saved));
             Assert.Equal("", this.site.Database.ExecuteScalar<object>("select value from cmsDataTypePreValues where datatypenodeid = 1"));
             var page = this.site.Get("Content.aspx");
