@@ -103,8 +103,7 @@ namespace TH.FolderPicker
                 var directories = Directory.GetDirectories(parentNode.GetPhysicalFolder());
                 for (int p = 0; p < directories.Length; p++)
                 {
-                    string currentDir = directories[p];
-                    string folderName = Path.GetFileName(currentDir);
+                    string folderName = Path.GetFileName(directories[p]);
                     var treeNode = new TreeNode(folderName, GetTreeNodeValue(false, Path.Combine(parentNode.GetPhysicalFolder(), folderName), GetWebFolder(parentNode.GetWebFolder(), folderName))) { Expanded = false };
                     parentNode.ChildNodes.Add(treeNode);
                 }
@@ -116,8 +115,7 @@ namespace TH.FolderPicker
                     var directories = Directory.GetDirectories(childNode.GetPhysicalFolder());
                     for (int p = 0; p < directories.Length; p++)
                     {
-                        string currentDir = directories[p];
-                        string folderName = Path.GetFileName(currentDir);
+                        string folderName = Path.GetFileName(directories[p]);
                         var treeNode = new TreeNode(folderName, GetTreeNodeValue(false, Path.Combine(childNode.GetPhysicalFolder(), folderName), GetWebFolder(childNode.GetWebFolder(), folderName))) { Expanded = false };
                         childNode.ChildNodes.Add(treeNode);
                     }
